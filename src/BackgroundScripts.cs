@@ -1,5 +1,5 @@
 using UnityEngine;
-using SM.Contans;
+using BRITEVEX.Contans;
 public class BackgroundScripts : MonoBehaviour
 {
     public float a;

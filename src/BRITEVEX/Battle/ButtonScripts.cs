@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using SM.Contans;
+using BRITEVEX.Contans;
 namespace BRITEVEX.Battle
 {
     /// <summary>

@@ -15,6 +15,7 @@ namespace BRITEVEX.Battle
         /// </summary>
         void Awake()
         {
+            ins = this;
             var cam = GetComponent<Camera>();
             if (cam.aspect > 2)
             {

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SM.DB;
+using BRITEVEX.DB;
 using Spine.Unity;
 namespace BRITEVEX.Battle
 {
@@ -206,8 +206,7 @@ namespace BRITEVEX.Battle
                     {
                         nameGet = "WP3.2";
                     }
-                    // In this WP3 branch the fallback level is 5, while the rarer rolls give 3 or
-                    // 2.
+                    // WP3 levels: 3 at 5%, 2 at 25%, and 1 otherwise.
                     if (rateUpgrade < 5)
                     {
                         level += "3";
@@ -218,7 +217,7 @@ namespace BRITEVEX.Battle
                     }
                     else
                     {
-                        level += "5";
+                        level += "1";
                     }
 
                 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SM.Contans;
+using BRITEVEX.Contans;
 namespace BRITEVEX.Battle
 {
     public class CoinScripts : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using BRITEVEX.Contans;
 using System.Collections.Generic;
 using Spine.Unity;
-using DG.Tweening;
 using System.Collections;
 using BRITEVEX.BoosterItem;
 using BRITEVEX.UI.InGame;
@@ -461,7 +460,7 @@ namespace BRITEVEX.Battle
             level = Perloader.ins.level;
 
             maxhitPoint = herodblv[Perloader.ins.levelHealth - 1].health;
-            maxhitPoint += maxhitPoint * (valueSkill[1] / 100);
+            maxhitPoint += maxhitPoint * (valueSkill[1] / 100f);
             currenthitPoint = maxhitPoint;
 
             maxExp = CONSTANTS.ExpLevel[level - 1];
@@ -469,11 +468,11 @@ namespace BRITEVEX.Battle
 
 
             damageWeapon1 = herodblv[Perloader.ins.levelWeapon1 - 1].damage;
-            damageWeapon1 += (damageWeapon1 * (valueSkill[5] / 100));
+            damageWeapon1 += (damageWeapon1 * (valueSkill[5] / 100f));
             damageWeapon1 += LevelManager.ins.boosterCanUse[2] ? (damageWeapon1 * 0.3f) : 0;
 
             damageWeapon2 = herodblv[Perloader.ins.levelWeapon2 - 1].damage2;
-            damageWeapon2 += (damageWeapon2 * (valueSkill[6] / 100));
+            damageWeapon2 += (damageWeapon2 * (valueSkill[6] / 100f));
 
             runSpeed = herodblv[Perloader.ins.levelSpeed - 1].moveSpeed.MoveSpeed();
             runSpeed += LevelManager.ins.boosterCanUse[4] ? (runSpeed * 0.3f) : 0;
@@ -487,9 +486,9 @@ namespace BRITEVEX.Battle
             maxBullet += valueSkill[11];
 
             defMissNumber = herodblv[Perloader.ins.levelArmor - 1].isDef;
-            defMissNumber += (defMissNumber * (valueSkill[2] / 100));
+            defMissNumber += (defMissNumber * (valueSkill[2] / 100f));
 
-            defNumber = (valueSkill[2] / 100);
+            defNumber = (valueSkill[2] / 100f);
 
 
 
@@ -559,10 +558,10 @@ namespace BRITEVEX.Battle
             timeToAttack = timePerAttack;
             timeShot = timeBetweenBullets;
             // valueSkill[15] is a cooldown reduction in percent applied to all four skills.
-            timetoSkill1 -= timetoSkill1 * (valueSkill[15] / 100);
-            timetoSkill2 -= timetoSkill2 * (valueSkill[15] / 100);
-            timetoSkill3 -= timetoSkill3 * (valueSkill[15] / 100);
-            timetoSkill4 -= timetoSkill4 * (valueSkill[15] / 100);
+            timetoSkill1 -= timetoSkill1 * (valueSkill[15] / 100f);
+            timetoSkill2 -= timetoSkill2 * (valueSkill[15] / 100f);
+            timetoSkill3 -= timetoSkill3 * (valueSkill[15] / 100f);
+            timetoSkill4 -= timetoSkill4 * (valueSkill[15] / 100f);
 
             //---------------------------
             timeSkill1 = timetoSkill1;
@@ -1522,13 +1521,10 @@ namespace BRITEVEX.Battle
             {
                 if (Vector3.Distance(transform.position, listEnemy[i].transform.position) < 0.75f)
                 {
-                    // A crit adds 40% to the running damage value.
+                    // A crit adds 40% to this enemy's damage only.
                     bool isCrit = IsCrit();
-                    if (isCrit)
-                    {
-                        damage += (damage * 0.4f);
-                    }
-                    if (listEnemy[i].TakeDamage(damage, isCrit, enemyTakeDown.Contains(listEnemy[i]), false))
+                    float damageEnemy = isCrit ? damage + (damage * 0.4f) : damage;
+                    if (listEnemy[i].TakeDamage(damageEnemy, isCrit, enemyTakeDown.Contains(listEnemy[i]), false))
                         count++;
                     // enemyTakeDown only ever holds the enemy hit last; whether the current target
                     // is that enemy is passed to TakeDamage.
@@ -1543,20 +1539,13 @@ namespace BRITEVEX.Battle
             {
                 foreach (Collider2D col in listCol)
                 {
-                    for (int k = 0; k < t.Count; k++)
-                    {
-                        if (t[k] == col.GetComponent<UnitEnemyObject>())
-                        {
-                            break;
-                        }
-                    }
                     UnitEnemyObject unit = col.GetComponent<UnitEnemyObject>();
+                    // An enemy already hit at close range is not hit again by the same swing.
+                    if (t.Contains(unit))
+                        continue;
                     bool isCrit = IsCrit();
-                    if (isCrit)
-                    {
-                        damage += (damage * 0.4f);
-                    }
-                    if (unit.TakeDamage(damage, isCrit, enemyTakeDown.Contains(unit), false))
+                    float damageEnemy = isCrit ? damage + (damage * 0.4f) : damage;
+                    if (unit.TakeDamage(damageEnemy, isCrit, enemyTakeDown.Contains(unit), false))
                         count++;
                     enemyTakeDown.Clear();
                     enemyTakeDown.Add(unit);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BRITEVEX.Battle;
-using SM.Contans;
+using BRITEVEX.Contans;
 
 namespace BRITEVEX.UI
 {

@@ -15,10 +15,19 @@ namespace BRITEVEX.UI
         /// <summary>
         /// The icon is loaded from Resources under UI/SkillIcon by skill name.
         /// </summary>
-        private void LoadSkill(string name, float coolDownSkill)
+        public void LoadSkill(string name, float coolDownSkill)
         {
             skillSprite.sprite = Resources.Load<Sprite>($"UI/SkillIcon/{name}");
             this.coolDownSkill = coolDownSkill;
+        }
+
+        /// <summary>
+        /// Starts the cooldown: the fill is full, then empties over coolDownSkill seconds.
+        /// </summary>
+        public void OnCoolDown()
+        {
+            skillFill.fillAmount = 1;
+            currentCoolDownSkill = true;
         }
 
         /// <summary>

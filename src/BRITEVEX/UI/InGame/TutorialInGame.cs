@@ -1,5 +1,4 @@
 using Facebook.Unity;
-using BRITEVEX.Utility;
 using UnityEngine;
 #pragma warning disable IDE1006
 // ReSharper disable once CheckNamespace

@@ -310,12 +310,6 @@ namespace BRITEVEX.UI.Upgrade
                 textLvCellUpgrade[i].text = string.Empty;
             }
             vfxGrazt.AnimationState.SetAnimation(0, "animation", false);
-            for (int i = 0; i < cellWeapon.Length; i++)
-            {
-                // Takes the slotted weapons off the owned list again, even though SetWeapon
-                // already removed them.
-                Perloader.ins.listWeaponHero1.Remove(cellWeapon[i].name);
-            }
             
             
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using EnhancedUI.EnhancedScroller;
 using System.Collections.Generic;
 using TMPro;
-using DG.Tweening;
 using BRITEVEX.Contans;
 
 namespace BRITEVEX.UI.Upgrade

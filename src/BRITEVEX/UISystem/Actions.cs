@@ -1,0 +1,8 @@
+namespace BRITEVEX.UISystem
+{
+    public enum Actions
+    {
+        Back,
+        Exit
+    }
+}
