@@ -114,7 +114,7 @@ namespace Host
         static void Kept()
         {
             var perloader = Go("Perloader");
-            Add<Perloader>(perloader, "skillInfomations", Data<SkillInformationRow>("SkillInfomations").Select(r => new SkillInfomation { ValueSkill = r.ValueSkill }).ToList());
+            Add<Perloader>(perloader, "skillInfomations", Data<SkillInfomation>("SkillInfomations").ToList());
             var loading = Go("LoadingPanel", perloader);
             var panel = Go("Panel", loading, false);
             Add<LoadingPanel>(loading, "panel", panel, "tipsText", Tmp("Tip", panel), "assetTips", Resources.Load<TextAsset>("Tips"));
@@ -122,8 +122,6 @@ namespace Host
             Add<FireBaseManager>(Go("FireBaseManager"));
             Add<IAPManager>(Go("IAPManager"));
         }
-
-        class SkillInformationRow { public int[] ValueSkill; }
 
         static void Loading()
         {

@@ -1,5 +1,6 @@
 // Stand-in for EnhancedUI's EnhancedScroller: ReloadData asks the delegate for every cell and keeps
-// the cells as children, named "Cell<index>"; nothing scrolls on screen.
+// the cells as children, named "Cell<index>"; a new delegate loads on the scroller's next update.
+// Nothing scrolls on screen.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,12 +21,20 @@ namespace EnhancedUI.EnhancedScroller
 
     public class EnhancedScroller : MonoBehaviour
     {
-        public IEnhancedScrollerDelegate Delegate { get; set; }
+        IEnhancedScrollerDelegate scrollerDelegate;
+        bool reload;
+        public IEnhancedScrollerDelegate Delegate { get => scrollerDelegate; set { scrollerDelegate = value; reload = true; } }
         public int StartDataIndex { get; private set; }
         readonly List<EnhancedScrollerCellView> cells = new List<EnhancedScrollerCellView>();
 
+        void Update()
+        {
+            if (reload && Delegate != null) ReloadData();
+        }
+
         public void ReloadData()
         {
+            reload = false;
             foreach (var cell in cells) Destroy(cell.gameObject);
             cells.Clear();
             int count = Delegate.GetNumberOfCells(this);
