@@ -33,7 +33,7 @@ namespace Host
                 case "show": return Show(rest);
                 case "tap": Input.Tap(); break;
                 case "click": input = () => output = Click(rest); break;
-                case "toggle": { var t = Require(rest).GetComponent<Toggle>(); input = () => t.isOn = !t.isOn; break; }
+                case "toggle": { var t = Require(rest).GetComponent<Toggle>(); input = () => t.isOn = !t.isOn || t.group != null && !t.group.allowSwitchOff; break; }
                 case "down": input = () => Pointer(rest, true); break;
                 case "up": input = () => Pointer(rest, false); break;
                 case "drag": input = () => Drag(words[1], Float(words[2]), Float(words[3])); break;

@@ -71,13 +71,14 @@ namespace Host
 
         static void Wire(object target, params object[] fields)
         {
+            const System.Reflection.BindingFlags members = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
             for (int i = 0; i < fields.Length; i += 2)
             {
                 var name = (string)fields[i];
-                var field = Enumerable.Repeat(target.GetType(), 1).Concat(Bases(target.GetType()))
-                    .Select(t => t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                    .First(f => f != null);
                 var value = fields[i + 1];
+                var types = new[] { target.GetType() }.Concat(Bases(target.GetType()));
+                var field = types.Select(t => t.GetField(name, members)).FirstOrDefault(f => f != null);
+                if (field == null) { types.Select(t => t.GetProperty(name, members)).First(p => p != null).SetValue(target, value); continue; }
                 if (field.FieldType.IsEnum && value is int n) value = Enum.ToObject(field.FieldType, n);
                 field.SetValue(target, value);
             }
@@ -166,9 +167,10 @@ namespace Host
                 var row = Go(name, frameCharacter);
                 return Add<CharacterUpgrade>(row, "levelText", Tmp("Level", row), "valueText", Tmp("Value", row), "gainText", Tmp("Gain", row));
             }
+            var tabs = upgrade.AddComponent<ToggleGroup>();
             Toggle Tab(string name, bool on)
             {
-                var toggle = Add<Toggle>(Go(name, upgrade));
+                var toggle = Add<Toggle>(Go(name, upgrade), "group", tabs);
                 toggle.isOn = on;
                 return toggle;
             }
@@ -245,7 +247,8 @@ namespace Host
             var map = Go("MapScreen", canvas, false);
             var maps = new[] { 1, 2, 3, 4 }.SelectMany(w => Enum.GetNames(typeof(CONSTANTS.Difficulty)).Select(d => Go("World" + w + d, map, false))).ToArray();
             var mapScreen = Add<MapScreen>(map, "maps", maps);
-            var diffToggles = Enum.GetNames(typeof(CONSTANTS.Difficulty)).Select(d => Add<Toggle>(Go(d, map))).ToArray();
+            var diffGroup = map.AddComponent<ToggleGroup>();
+            var diffToggles = Enum.GetNames(typeof(CONSTANTS.Difficulty)).Select(d => Add<Toggle>(Go(d, map), "group", diffGroup)).ToArray();
             diffToggles[0].isOn = true;
             for (int i = 0; i < diffToggles.Length; i++)
                 Add<ButtonChooseDiffMap>(diffToggles[i].gameObject, "mapScreen", mapScreen, "diff", (CONSTANTS.Difficulty)i, "toogleAll", diffToggles);

@@ -47,11 +47,32 @@ namespace UnityEngine.UI
         public class ToggleEvent : Events.UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool on;
+        ToggleGroup toggleGroup;
+        public ToggleGroup group
+        {
+            get => toggleGroup;
+            set { toggleGroup?.toggles.Remove(this); toggleGroup = value; value?.toggles.Add(this); }
+        }
+        /// <summary>Switching on turns the others of its group off first, as Unity does.</summary>
         public bool isOn
         {
             get => on;
-            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                if (value && toggleGroup != null)
+                    foreach (var other in toggleGroup.toggles.ToArray()) if (other != this) other.isOn = false;
+                onValueChanged.Invoke(value);
+            }
         }
+    }
+
+    /// <summary>Toggles of which one at a time is on; clicking the one that is on leaves it on.</summary>
+    public class ToggleGroup : Behaviour
+    {
+        public bool allowSwitchOff;
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable

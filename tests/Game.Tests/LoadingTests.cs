@@ -127,6 +127,7 @@ namespace Game.Tests
             Assert.True(Active("NotificationDialog"));
             Assert.Equal("You must complete the  normal mode first", Text("NotificationDialog/Text"));
             Assert.True(Get<Toggle>("Normal").isOn);
+            Assert.False(Get<Toggle>("Hard").isOn);
             Assert.Equal(BRITEVEX.Contans.CONSTANTS.Difficulty.Normal, BRITEVEX.Battle.LevelManager.ins.diff);
             Run("click NotificationDialog/Back");
             Assert.False(Active("NotificationDialog"));
