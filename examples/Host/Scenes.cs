@@ -30,15 +30,20 @@ namespace Host
     public static class Scenes
     {
         /// <summary>
-        /// Starts the game at a scene, as the editor's play button does. A scene other than
-        /// "Loading" starts after the objects "Loading" keeps across scenes exist.
+        /// Starts the game at "Loading". Another scene starts after the objects "Loading" keeps
+        /// across scenes exist and have taken the player's tap, as a player would reach it.
         /// </summary>
         public static void Start(string scene)
         {
             PlayerLoop.Reset();
             SceneManager.sceneLoaded -= OnSceneLoaded;
             SceneManager.sceneLoaded += OnSceneLoaded;
-            if (scene != "Loading") PlayerLoop.Build(Kept);
+            SceneManager.LoadSceneAsync("Loading");
+            PlayerLoop.Step();
+            if (scene == "Loading") return;
+            Input.Tap();
+            PlayerLoop.Step(2);
+            if (scene == "Menu") return;
             SceneManager.LoadSceneAsync(scene);
             PlayerLoop.Step();
         }
@@ -111,8 +116,7 @@ namespace Host
 
         // ---- Loading ----
 
-        /// <summary>The objects of "Loading" that are kept across scenes.</summary>
-        static void Kept()
+        static void Loading()
         {
             var perloader = Go("Perloader");
             Add<Perloader>(perloader, "skillInfomations", Data<SkillInfomation>("SkillInfomations").ToList());
@@ -122,11 +126,6 @@ namespace Host
             Add<LevelManager>(Go("LevelManager"));
             Add<FireBaseManager>(Go("FireBaseManager"));
             Add<IAPManager>(Go("IAPManager"));
-        }
-
-        static void Loading()
-        {
-            Kept();
             var canvas = Go("Canvas");
             Add<TouchContinue>(Img("TouchContinue", canvas).gameObject);
             Add<FrogScroller>(Go("Frog", canvas), "speed", 2f);
@@ -379,6 +378,8 @@ namespace Host
             Add<NativeAdsScript>(crate, "healthPrefab", health);
 
             var hero = Hero(ground);
+            var appear = Go("AppearEffect");
+            Add<EffectShoot>(appear, "skeletonAnimation", appear.AddComponent<SkeletonAnimation>());
 
             // HUD
             var canvas = Go("Canvas");

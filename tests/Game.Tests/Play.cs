@@ -30,12 +30,13 @@ namespace Game.Tests
         protected static Perloader P => Perloader.ins;
         protected static UnitHeroObject Hero => BattleManager.ins.heroPlayer;
 
-        /// <summary>Starts at "Loading", lets the test set the player's state, then loads the scene.</summary>
+        /// <summary>Starts at "Loading", lets the test set the player's state, taps into the menu and loads the scene.</summary>
         protected void Load(string scene, Action<Perloader> setup = null)
         {
             Scenes.Start("Loading");
             setup?.Invoke(P);
-            Run("load " + scene);
+            Run("tap", "frames 1");
+            if (scene != "Menu") Run("load " + scene);
         }
 
         /// <summary>The battle past the tutorial, with the hero on the ground and acting.</summary>
