@@ -88,6 +88,10 @@ namespace Game.Tests
             Assert.Equal(2, Body.GetInteger("AttackNumber"));
             Run("wait 0.1");
             Assert.Equal(0, Body.GetInteger("AttackNumber"));
+            Run("key L down");
+            Assert.Equal(1, Body.GetInteger("AttackNumber"));
+            Run("key L up", "wait 0.3");
+            Assert.Equal(0, Body.GetInteger("AttackNumber"));
         }
 
         [Fact]
