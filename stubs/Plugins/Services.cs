@@ -40,7 +40,6 @@ namespace Firebase.Database
     {
         internal MutableData data;
         public static TransactionResult Success(MutableData resultData) => new TransactionResult { data = resultData };
-        public static TransactionResult Abort() => new TransactionResult();
     }
 
     public class DatabaseReference

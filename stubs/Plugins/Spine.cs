@@ -27,7 +27,6 @@ namespace Spine
             tracks[trackIndex] = entry;
             return entry;
         }
-        public TrackEntry GetCurrent(int trackIndex) => tracks.TryGetValue(trackIndex, out var e) ? e : null;
 
         internal void Update()
         {
@@ -45,7 +44,7 @@ namespace Spine
     {
         public string Skin { get; private set; } = "default";
         public bool flipX;
-        public float R = 1, G = 1, B = 1, A = 1;
+        public float G = 1, B = 1;
         public void SetSkin(string skinName) => Skin = skinName;
     }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public static implicit operator bool(Object o) => !Dead(o);
         public override string ToString() => name;
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
@@ -60,7 +59,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -69,8 +67,8 @@ namespace UnityEngine
             PlayerLoop.all.Add(this);
         }
         public bool activeSelf => active;
-        public bool activeInHierarchy => !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public GameObject gameObject => this;
+        public bool activeInHierarchy => !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -104,26 +102,12 @@ namespace UnityEngine
             }
             return default;
         }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            if (includeInactive || activeInHierarchy)
-            {
-                list.AddRange(GetComponents<T>());
-                foreach (var child in transform.children) list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
-            }
-            return list.ToArray();
-        }
         public void SetActive(bool value)
         {
             if (value == active) return;
             bool was = activeInHierarchy;
             active = value;
             if (was != activeInHierarchy) PlayerLoop.ActiveChanged(this, !was);
-        }
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var c in components.ToArray()) PlayerLoop.Call(c, methodName, value == null ? null : new[] { value });
         }
     }
 
@@ -132,12 +116,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
         /// <summary>Lets a stand-in give a copy its own inner state after Instantiate.</summary>
         internal virtual void OnCloned() { }
     }
@@ -169,16 +150,11 @@ namespace UnityEngine
             c.Advance();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
         internal override void OnCloned() => coroutines = new List<Coroutine>();
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 
     public class TextAsset : Object
     {
@@ -195,7 +171,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 
     public sealed class Coroutine : YieldInstruction

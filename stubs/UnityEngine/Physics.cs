@@ -17,7 +17,6 @@ namespace UnityEngine
             if (!names.Contains(layerName)) names.Add(layerName);
             return names.IndexOf(layerName);
         }
-        public static string LayerToName(int layer) => layer < names.Count ? names[layer] : "";
         public static int GetMask(params string[] layerNames) => layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
     }
 

@@ -25,33 +25,28 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static bool mouseDown, mouseHeld, mouseUp;
-        public static Vector3 mousePosition;
+        static bool mouseDown;
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         /// <summary>The project's one button, "Jump", is the space bar.</summary>
         public static bool GetButtonDown(string buttonName) => buttonName == "Jump" && down.Contains(KeyCode.Space);
 
         // The host's side: what the player does before the next frame.
-        public static void Tap() { mouseDown = true; mouseUp = true; }
+        public static void Tap() => mouseDown = true;
         public static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed && held.Add(key)) down.Add(key);
             if (!pressed && held.Remove(key)) up.Add(key);
         }
-        internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown = mouseUp = false; }
-        internal static void Reset() { EndFrame(); held.Clear(); mouseHeld = false; }
+        internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown = false; }
+        internal static void Reset() { EndFrame(); held.Clear(); }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
@@ -84,7 +79,6 @@ namespace UnityEngine
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, options);
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -129,8 +123,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0f;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
         public void SetLayerWeight(int layer, float weight) => weights[layer] = weight;
@@ -154,7 +146,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void PlayOneShot(AudioClip oneShot) { }
@@ -165,7 +156,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public bool flipX;
-        public Color color = Color.white;
     }
 
     public class ParticleSystem : Component

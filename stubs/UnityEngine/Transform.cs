@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 position
@@ -24,9 +22,7 @@ namespace UnityEngine
             get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
             set => localPosition = parentTransform == null ? value : value - parentTransform.position;
         }
-        public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
         public Quaternion rotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
         public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -63,9 +59,5 @@ namespace UnityEngine
         internal void ResetLinks() { parentTransform = null; children = new List<Transform>(); }
     }
 
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
-    }
+    public class RectTransform : Transform { }
 }

@@ -75,12 +75,12 @@ namespace Game.Tests
             Assert.Equal(2f, Find("Background").transform.position.x, 3);
             var bomb = Find("Bomb").transform;
             Assert.True(bomb.position.y > 0.5f);
-            Assert.True(bomb.eulerAngles.z > 0);
+            Assert.True(bomb.localEulerAngles.z > 0);
             Run("wait 2");
-            float angle = bomb.eulerAngles.z;
+            float angle = bomb.localEulerAngles.z;
             Run("frames 5");
             Assert.Equal(0.5f, bomb.position.y, 2);
-            Assert.Equal(angle, bomb.eulerAngles.z);
+            Assert.Equal(angle, bomb.localEulerAngles.z);
         }
 
         [Fact]

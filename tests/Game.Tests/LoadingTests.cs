@@ -146,7 +146,7 @@ namespace Game.Tests
             Run("click MenuBar/BtnMap", "toggle Hard");
             Assert.Equal(BRITEVEX.Contans.CONSTANTS.Difficulty.Hard, BRITEVEX.Battle.LevelManager.ins.diff);
             Assert.True(Active("World" + world + "Hard"));
-            Assert.Equal(1, Find("MapScreen").GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("World")));
+            Assert.Single(PlayerLoop.Objects, g => g.name.StartsWith("World") && g.activeInHierarchy);
         }
     }
 }
