@@ -63,7 +63,7 @@ namespace Host
         static GameObject Require(string path) => Find(path) ?? throw new ArgumentException("no object " + path);
 
         /// <summary>As the event system: only an active, interactable button takes the click.</summary>
-        public static string Click(string path)
+        static string Click(string path)
         {
             var button = Require(path).GetComponent<Button>();
             if (button == null || !button.isActiveAndEnabled || !button.interactable) return path + " cannot be clicked\n";
@@ -111,7 +111,7 @@ namespace Host
         }
 
         /// <summary>What the inspector does: Component.field value, or Component.field[i] value.</summary>
-        public static void Set(string path, string member, string value)
+        static void Set(string path, string member, string value)
         {
             var go = Require(path);
             var parts = member.Split('.', 2);
@@ -153,7 +153,7 @@ namespace Host
         }
 
         /// <summary>The active objects below NAME (or all), with their texts, images, sliders, toggles and buttons.</summary>
-        public static string Show(string path)
+        static string Show(string path)
         {
             var text = new StringBuilder();
             var roots = path == "" ? PlayerLoop.Objects.Where(g => g.transform.parent == null).ToList() : new System.Collections.Generic.List<GameObject> { Require(path) };
