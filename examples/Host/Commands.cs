@@ -90,13 +90,18 @@ namespace Host
             PlayerLoop.Run(() => { foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(data); });
         }
 
-        /// <summary>Calls a method of one of the object's components, as an animation event or an outside caller would.</summary>
+        /// <summary>
+        /// Calls a public method of one of the object's components, as an animation event or an
+        /// outside caller would. An investment pack is granted only by the store's paid answer.
+        /// </summary>
         static string Send(string path, string method, string[] args)
         {
             var go = Require(path);
             foreach (var c in go.GetComponents<Component>())
             {
-                var m = c.GetType().GetMethods(Members).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                if (c is BRITEVEX.UI.Shop.InvestmentShop && method.StartsWith("DoneBuyInvestment"))
+                    return method + " is refused: only the store's paid answer grants a pack\n";
+                var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
                 var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
                 object result = null;

@@ -191,6 +191,7 @@ namespace Host
             var gold = Btn("BtnGold", frameUpgradeWeapon);
             var gem = Btn("BtnGem", frameUpgradeWeapon);
             var gemAlone = Btn("BtnGemAlone", frameUpgradeWeapon);
+            gold.interactable = gem.interactable = gemAlone.interactable = false;
             var frameUpgrade = Add<FrameUpgradeWeapon>(frameUpgradeWeapon,
                 "frameWeapon", frameWeaponScript, "myScroller", Add<EnhancedUI.EnhancedScroller.EnhancedScroller>(Go("Scroller", frameUpgradeWeapon)),
                 "weaponCellViewPrefabs", weaponCell, "cellUpgrade", Enumerable.Range(0, 4).Select(i => Img("Cell" + i, frameUpgradeWeapon)).ToArray(),
@@ -216,9 +217,9 @@ namespace Host
 
             var skillUpgrade = Go("SkillUpgrade", frameSkill);
             var detail = Go("Detail", skillUpgrade, false);
-            var skills = Add<SkillUpgrade>(skillUpgrade, "levelTexts", Enumerable.Range(1, 21).Select(i => Tmp("Skill" + i, skillUpgrade)).ToArray(),
-                "detail", detail, "detailText", Tmp("Text", detail));
-            for (int i = 0; i < 21; i++) { int index = i; Btn("BtnSkill" + (i + 1), skillUpgrade, () => skills.ShowDetail(index)); }
+            SkillUpgrade skills = null;
+            var skillRows = Enumerable.Range(1, 21).Select(i => Btn("BtnSkill" + i, skillUpgrade, () => skills.ShowDetail(i - 1)).gameObject.AddComponent<TextMeshProUGUI>()).ToArray();
+            skills = Add<SkillUpgrade>(skillUpgrade, "levelTexts", skillRows, "detail", detail, "detailText", Tmp("Text", detail));
             Btn("BtnCloseCheck", frameSkill, upgradeScreen.OnCloseCheck);
 
             var panelHero = Go("PanelHero", upgrade, false);
@@ -244,7 +245,7 @@ namespace Host
 
             // Map
             var map = Go("MapScreen", canvas, false);
-            var maps = new[] { 1, 2, 3, 4 }.SelectMany(w => Enum.GetNames(typeof(CONSTANTS.Difficulty)).Select(d => Go("World" + w + d, map, false))).ToArray();
+            var maps = new[] { 1, 2, 3, 4 }.SelectMany(w => Enum.GetNames(typeof(CONSTANTS.Difficulty)).Select(d => Go("World" + w + d, map, w == 1 && d == "Normal"))).ToArray();
             var mapScreen = Add<MapScreen>(map, "maps", maps);
             var diffGroup = map.AddComponent<ToggleGroup>();
             var diffToggles = Enum.GetNames(typeof(CONSTANTS.Difficulty)).Select(d => Add<Toggle>(Go(d, map), "group", diffGroup)).ToArray();
@@ -345,7 +346,7 @@ namespace Host
             floor.transform.position = new Vector3(0, -0.5f, 0);
             Add<BoxCollider2D>(floor, "size", new Vector2(200, 1));
 
-            var cameraObj = Go("Main Camera");
+            var cameraObj = Go("MainCamera");
             cameraObj.tag = "MainCamera";
             cameraObj.transform.position = new Vector3(0, 0, -10);
             cameraObj.AddComponent<Camera>();
@@ -408,10 +409,10 @@ namespace Host
                 "goldText", Tmp("Gold", end), "expText", Tmp("Exp", end), "btnContinue", Btn("BtnContinue", end), "btnMenu", Btn("BtnMenu", end));
             var chest = Go("Chest", canvas);
             var chestWeapon = Go("Weapon", chest, false);
-            Add<ChestWeaponScript>(chest, "audioSource", chest.AddComponent<AudioSource>(), "anim", chest.AddComponent<Animator>(), "skeWeapon", chestWeapon.AddComponent<SkeletonAnimation>());
+            var chestWeaponScript = Add<ChestWeaponScript>(chest, "audioSource", chest.AddComponent<AudioSource>(), "anim", chest.AddComponent<Animator>(), "skeWeapon", chestWeapon.AddComponent<SkeletonAnimation>());
             var win = Go("TutorialPanelWin", canvas, false);
             var winSteps = Enumerable.Range(0, 3).Select(i => Go("Step" + i, win, i == 0)).ToArray();
-            Add<TutorialPanelWin>(win, "skipBtn", Btn("BtnSkip", win), "steps", winSteps);
+            var tutorialPanelWin = Add<TutorialPanelWin>(win, "skipBtn", Btn("BtnSkip", win), "steps", winSteps);
             Add<RageBar>(Go("RageBar", canvas), "bar", Img("Bar", canvas.transform.Find("RageBar").gameObject));
             var boss = Go("BarHealthBoss", canvas);
             Add<BarHealthBoss>(boss, "healthTxt", Txt("Text", boss), "sliderHealth", Sld("Slider", boss));
@@ -426,7 +427,7 @@ namespace Host
                 "tutorialInGame", Add<TutorialInGame>(tutorialObj, "skipBtn", Btn("BtnSkip", tutorialObj), "steps", steps),
                 "effectSkill", Go("EffectSkill", canvas, false), "demonObj", Go("Demon", canvas, false), "revivePanel", revive,
                 "btnReviveGold", Btn("BtnReviveGold", revive), "btnReviveVideo", Btn("BtnReviveVideo", revive), "btnGiveUp", Btn("BtnGiveUp", revive),
-                "panelEnd", panelEnd);
+                "panelEnd", panelEnd, "chest", chestWeaponScript, "tutorialPanelWin", tutorialPanelWin);
         }
 
         static UnitHeroObject Hero(int ground)

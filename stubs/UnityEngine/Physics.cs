@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics: box and circle colliders found by overlap queries per layer,
-// and rigidbodies that fall under gravity and come to rest on a solid collider below them.
+// and rigidbodies that fall under gravity, come to rest on a solid collider below them and slow
+// there by ground friction.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -86,6 +87,9 @@ namespace UnityEngine
                 {
                     transform.position += new Vector3(0, top - bottom, 0);
                     velocity.y = 0;
+                    // Ground friction (the default material's 0.4) slows a resting body to a stop.
+                    float slow = 0.4f * Mathf.Abs(Physics2D.gravity.y * gravityScale) * dt;
+                    velocity.x = Mathf.Abs(velocity.x) <= slow ? 0 : velocity.x - slow * System.Math.Sign(velocity.x);
                     return;
                 }
             }

@@ -11,13 +11,13 @@ namespace Game.Tests
 {
     public class BattleSceneryTests : Play
     {
-        static Transform Camera => Find("Main Camera").transform;
+        static Transform Camera => Find("MainCamera").transform;
 
         [Fact]
         public void CameraFollowsTheHeroWithinItsBoundsOnlyWhilePlaying()
         {
             Battle();
-            Get<CameraManager>("Main Camera").smoothing = 50;
+            Get<CameraManager>("MainCamera").smoothing = 50;
             Run("wait 0.3");
             Find("Hero").transform.position = new Vector3(-5, 3, 0);
             Run("frames 1");
@@ -38,7 +38,7 @@ namespace Game.Tests
             PlayerLoop.Build(() => { var wide = new GameObject("Wide"); wide.AddComponent<UnityEngine.Camera>().aspect = 2.5f; wide.AddComponent<CameraManager>(); });
             Assert.Equal(3f, Find("Wide").GetComponent<UnityEngine.Camera>().orthographicSize);
             Run("set BattleManager BattleManager.isPlay false");
-            var main = Get<UnityEngine.Camera>("Main Camera");
+            var main = Get<UnityEngine.Camera>("MainCamera");
             var still = Camera.position;
             PlayerLoop.Run(() => main.Shake(CameraShake.Types.LOW));
             Assert.NotEqual(still, Camera.position);
@@ -48,10 +48,10 @@ namespace Game.Tests
             var sky = new GameObject("Sky");
             main.CameraFillOjbect(sky);
             Assert.Equal(new Vector3(10 * 16 / 9f, 10, 1), sky.transform.localScale);
-            PlayerLoop.Run(() => Get<CameraManager>("Main Camera").OffXFrame());
-            Assert.False(Get<XFrameEffect.XFrameManager>("Main Camera").enabled);
-            PlayerLoop.Run(() => Get<CameraManager>("Main Camera").OnXFrame());
-            Assert.True(Get<XFrameEffect.XFrameManager>("Main Camera").enabled);
+            Run("send MainCamera OffXFrame");
+            Assert.False(Get<XFrameEffect.XFrameManager>("MainCamera").enabled);
+            Run("send MainCamera OnXFrame");
+            Assert.True(Get<XFrameEffect.XFrameManager>("MainCamera").enabled);
         }
 
         [Fact]
@@ -210,15 +210,19 @@ namespace Game.Tests
         [Fact]
         public void TheLastKillWinsAndThePanelPaysOutAndLeadsBack()
         {
-            Battle();
-            foreach (var e in new[] { "Enemy1", "Enemy2", "Enemy3" }) { Place(e, 1); Run("set " + e + " UnitEnemyObject.hitPoint 1"); }
-            Run("send Hero OnHitAttack");
+            Battle(p => LevelManager.ins.diff = CONSTANTS.Difficulty.Hard);
+            foreach (var e in new[] { "Enemy1", "Enemy2" }) { Place(e, 1); Run("set " + e + " UnitEnemyObject.hitPoint 1"); }
+            Run("send Hero OnHitAttack", "send Enemy3 TakeDamage 100 false false false", "frames 2");
             Assert.True(BattleManager.ins.isWin);
             Assert.False(Hero.isAlive);
-            Run("wait 2.1");
+            Assert.False(Active("PanelEnd"));
+            Run("wait 1.5");
             Assert.True(Active("PanelEnd"));
             Assert.False(BattleManager.ins.isPlay);
-            Assert.Equal(new[] { "3", "00:02", "300", "30", "90" }, new[] { "Killed", "Time", "Score", "Gold", "Exp" }.Select(t => Text("PanelEnd/" + t)));
+            Assert.Equal(new[] { "3", "00:01", "300", "30", "90" }, new[] { "Killed", "Time", "Score", "Gold", "Exp" }.Select(t => Text("PanelEnd/" + t)));
+            Assert.Equal(1f, Get<Animator>("Chest").GetLayerWeight(2));
+            Assert.Equal(3, P.listWeaponHero1.Count);
+            Assert.True(Active("TutorialPanelWin"));
             Assert.Equal(1030, P.Gold);
             Assert.Equal(30, P.GoldAll);
             var board = (System.Collections.Generic.List<object>)Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference("Tour").RunTransaction(d => Firebase.Database.TransactionResult.Success(d)).Result.Value;

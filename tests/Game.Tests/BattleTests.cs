@@ -50,7 +50,7 @@ namespace Game.Tests
             Run("drag Joystick 1 0", "wait 1");
             Assert.True(Hero.isFacingRight);
             Assert.InRange(X("Hero"), 2f, 3f);
-            Assert.InRange(X("Main Camera"), 0.5f, X("Hero"));
+            Assert.InRange(X("MainCamera"), 0.5f, X("Hero"));
             Run("drag Joystick -1 0", "frames 2");
             Assert.False(Hero.isFacingRight);
             Run("up Joystick", "frames 1");

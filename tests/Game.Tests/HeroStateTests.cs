@@ -55,12 +55,14 @@ namespace Game.Tests
         public void FreezeHoldsTheHeroUntilItThawsAndAKnockbackLocksControlBriefly()
         {
             Battle();
-            Run("send Hero OnFreeze", "drag Joystick 1 0", "wait 1");
+            Run("drag Joystick 1 0", "wait 0.1", "send Hero OnFreeze", "wait 1.5");
             Assert.True(Hero.isFreeze);
             Assert.True(Find("Hero/Freeze").activeSelf);
             Assert.Equal("bang", Get<SpriteRenderer>("Hero/Freeze").sprite.name);
-            Assert.Equal(0f, Find("Hero").transform.position.x, 3);
-            Run("wait 1.1");
+            float x = Find("Hero").transform.position.x;
+            Run("wait 0.4");
+            Assert.Equal(x, Find("Hero").transform.position.x, 3);
+            Run("wait 0.2");
             Assert.False(Hero.isFreeze);
             Run("up Joystick", "frames 2", "send Hero OnForce -3", "wait 0.3");
             Assert.True(Hero.isForce);
@@ -123,6 +125,11 @@ namespace Game.Tests
             Assert.Equal(CONSTANTS.ExpLevel[1], Hero.maxExp);
             Assert.Equal("0%", Text("ExpBar/Text"));
             Assert.Contains("Rank Up", FloatTexts);
+            Run("load Battle", "frames 3", "send Hero OnAppear");
+            Place("Enemy1", 1);
+            Run("set Enemy1 UnitEnemyObject.hitPoint 1", "set Enemy1 UnitEnemyObject.exp " + CONSTANTS.ExpLevel[1], "send Hero OnHitAttack", "frames 1");
+            Assert.Equal(3, P.level);
+            Assert.Single(FloatTexts, "Rank Up");
         }
 
         [Fact]

@@ -17,11 +17,12 @@ namespace Game.Tests
             Run("tap", "frames 1");
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             Assert.False(Active("LoadingPanel/Panel"));
-            var tips = Resources.Load<TextAsset>("Tips").text.Split("\r\n");
-            Assert.Contains(Text("LoadingPanel/Panel/Tip"), tips.Take(tips.Length - 2));
             Assert.Equal(1, Count("1.0_TapToPlay_Sreen"));
             Run("send LoadingPanel LoadLevel Menu", "frames 2");
             Assert.Equal(1, Count("1.0_Loading_MainMenu_Screen"));
+            UnityEngine.Random.InitState(1);
+            var seen = Enumerable.Range(0, 60).Select(i => { Run("send LoadingPanel LoadLevel Menu", "frames 2"); return Text("LoadingPanel/Panel/Tip"); });
+            Assert.Equal(Resources.Load<TextAsset>("Tips").text.Split("\r\n").Where(t => t != "").OrderBy(t => t), seen.Distinct().OrderBy(t => t));
         }
 
         [Fact]
@@ -68,7 +69,7 @@ namespace Game.Tests
             Assert.True(Active("TutorialFightGame"));
             Assert.False(Active("TutorialClickUpgrade"));
             Run("click TutorialFightGame/BtnFight");
-            Assert.True(Active("MapScreen"));
+            Assert.True(Active("MapScreen/World1Normal"));
             Assert.Equal(1, Count("1.0_TT_finish"));
             Run("click TutorialFightGame/BtnSkip");
             Assert.False(Active("TutorialFightGame"));

@@ -43,15 +43,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWatchedVideoGivesAFreeEntryOnce()
+        public void PlayOpensAgainOnceTheCardsAreThere()
         {
             Menu(p => p.Card = 0);
+            Run("click MenuBar/BtnTour");
+            Assert.False(Enabled("TouramentScreen/BtnPlay"));
+            Run("click TouramentScreen/Back", "set Perloader Perloader.Card 5", "click MenuBar/BtnTour");
+            Assert.True(Enabled("TouramentScreen/BtnPlay"));
+        }
+
+        [Fact]
+        public void AWatchedVideoGivesAFreeEntryOnceAndTurnsStayAtZero()
+        {
+            Menu(p => { p.Card = 0; p.numberTurnTour = 0; });
             Run("click MenuBar/BtnTour", "click BtnWatchVideo");
             Assert.Equal(1, P.watchVideoTour);
             Assert.True(Active("PlayTourDialog"));
             Run("click PlayTourDialog/BtnPlay", "frames 2");
+            Assert.Equal("Battle", SceneManager.GetActiveScene().name);
             Assert.Equal(0, P.Card);
-            Assert.Equal(5, P.numberTurnTour);
+            Assert.Equal(0, P.numberTurnTour);
             Run("load Menu", "click MenuBar/BtnTour");
             Assert.False(Active("BtnWatchVideo"));
         }
@@ -112,6 +123,10 @@ namespace Game.Tests
             Assert.Equal("1.99$", Text("InvestmentShop/Money"));
             Run("click BtnBuy");
             Assert.Equal("The purchase was not completed", Text("NotificationDialog/Text"));
+            Assert.Equal(0, P.InvestmentType);
+            Assert.Equal(20, P.Gem);
+            Assert.Throws<ArgumentException>(() => Run("send IAPManager OnPurchase investment2 True"));
+            Assert.Contains("refused", Run("send InvestmentShop DoneBuyInvestment1"));
             Assert.Equal(0, P.InvestmentType);
             Assert.Equal(20, P.Gem);
             Store.PayNextPurchase();

@@ -80,6 +80,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "FrameSkill" }, frames.Where(Active));
             Run("toggle TabListWeapon");
             Assert.Equal(new[] { "FrameListWeapon" }, frames.Where(Active));
+            Run("toggle TabUpgradeWeapon");
+            Assert.Equal("BtnGold cannot be clicked\n", Run("click BtnGold"));
         }
 
         [Fact]
@@ -87,8 +89,8 @@ namespace Game.Tests
         {
             Upgrade(p => p.SkillLevel[0] = 3);
             Run("toggle TabSkill");
-            Assert.Equal("Lv3", Text("SkillUpgrade/Skill1"));
-            Assert.False(Active("SkillUpgrade/Skill18"));
+            Assert.Equal("Lv3", Text("SkillUpgrade/BtnSkill1"));
+            Assert.False(Active("SkillUpgrade/BtnSkill18"));
             Run("click SkillUpgrade/BtnSkill1");
             Assert.True(Active("SkillUpgrade/Detail"));
             Run("click FrameSkill/BtnCloseCheck");
@@ -145,8 +147,10 @@ namespace Game.Tests
             Run("click BtnGem");
             Assert.Equal("Congratulations", Text("FrameUpgradeWeapon/Percent"));
             Assert.True(Get<Image>("FrameUpgradeWeapon/Cell3").enabled);
-            Run("click BtnClear3");
-            Assert.Equal(new[] { "WP0", "WP1.1Lv2" }, P.listWeaponHero1);
+            Run("click BtnClear0", "click FrameUpgradeWeapon/Scroller/Cell0/Slot1/Btn", "click BtnClear3");
+            Assert.Equal(new[] { "WP1.1Lv2" }, P.listWeaponHero1);
+            Run("click BtnClose");
+            Assert.Equal(new[] { "WP1.1Lv2", "WP0" }, P.listWeaponHero1);
         }
 
         [Fact]
@@ -157,6 +161,8 @@ namespace Game.Tests
             Assert.False(Enabled("BtnGem"));
             Run("click FrameUpgradeWeapon/Scroller/Cell0/Slot1/Btn");
             Assert.Equal("you just can upgrade to level 10", Text("NotificationDialog/Text"));
+            Merge("WP0", "WP1.1Lv1", "WP1.1Lv1");
+            Assert.Equal("to upgrade, you need 3 of the same weapon with the same level", Text("NotificationDialog/Text"));
             Merge("WP2Lv5", "WP2Lv5", "WP2Lv5");
             Assert.False(Active("BtnGold"));
             Assert.Equal("25", Text("BtnGemAlone/Price"));

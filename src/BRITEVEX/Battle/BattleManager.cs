@@ -43,6 +43,8 @@ namespace BRITEVEX.Battle
         [SerializeField] private Button btnReviveVideo;
         [SerializeField] private Button btnGiveUp;
         [SerializeField] private PanelEnd panelEnd;
+        [SerializeField] private ChestWeaponScript chest;
+        [SerializeField] private TutorialPanelWin tutorialPanelWin;
         [SerializeField] private float minCameraX;
         [SerializeField] private float maxCameraX = 20f;
         [SerializeField] private int percentHealth = 20;
@@ -50,7 +52,6 @@ namespace BRITEVEX.Battle
         [SerializeField] private float timeFreeze = 2f;
         [SerializeField] private float timeDemon = 10f;
         [SerializeField] private float timeResetCombo = 2f;
-        [SerializeField] private float timeEndWin = 2f;
         [SerializeField] private float lifetimeItem = 5f;
 
         private int enemyKilled;
@@ -340,12 +341,17 @@ namespace BRITEVEX.Battle
         }
 
         /// <summary>
-        /// Gives the coins timeEndWin seconds to fly to the hero before the results.
+        /// Once every coin is collected or gone, the chest of the battle's difficulty opens, the
+        /// results show, and the win tutorial while it is not done.
         /// </summary>
         private IEnumerator EndWin()
         {
-            yield return new WaitForSeconds(timeEndWin);
+            while (FindObjectOfType<CoinScripts>() != null)
+                yield return null;
+            chest.Show((int)LevelManager.ins.diff + 1);
             EndBattle();
+            if (Perloader.ins.Tutorials[3] == 0)
+                tutorialPanelWin.Show();
         }
 
         private void EndBattle()

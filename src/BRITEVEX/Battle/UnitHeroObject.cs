@@ -406,6 +406,12 @@ namespace BRITEVEX.Battle
             offsetCamera = BattleManager.ins.offSetCamera;
         }
 
+        // Perloader outlives the battle scene, so the hero takes its listener with it.
+        void OnDestroy()
+        {
+            Perloader.ins.OnRankUp.RemoveListener(SpawnRankUp);
+        }
+
 
         /// <summary>
         /// Fills valueSkill with each skill's value at its saved level. Levels 0 and 1 both read

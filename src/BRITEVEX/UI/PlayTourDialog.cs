@@ -9,7 +9,8 @@ namespace BRITEVEX.UI
 {
     /// <summary>
     /// Starts a tournament battle. The entry costs the tournament screen's cards when the player
-    /// has them; without them the entry is the one a watched video gave. Each entry uses a turn.
+    /// has them; without them the entry is the one a watched video gave. Each entry uses a turn
+    /// while any is left.
     /// </summary>
     public class PlayTourDialog : UISystemScreen
     {
@@ -27,7 +28,8 @@ namespace BRITEVEX.UI
             {
                 Perloader.ins.Card -= touramentScreen.numberCard;
             }
-            Perloader.ins.numberTurnTour--;
+            if (Perloader.ins.numberTurnTour > 0)
+                Perloader.ins.numberTurnTour--;
             LevelManager.ins.typeManager = CONSTANTS.TypeManager.Arena;
             LoadingPanel.ins.LoadLevel("Battle");
         }

@@ -58,10 +58,15 @@ namespace BRITEVEX.UI.Tourament
             tickerText.text = numberCard.ToString();
             turnText.text = Perloader.ins.numberTurnTour.ToString();
 
-            // Play is blocked when no turns remain or the player holds fewer cards than the cost.
+            // Play is blocked when no turns remain or the player holds fewer cards than the cost,
+            // and open again once both are there.
             if (Perloader.ins.numberTurnTour <= 0 || Perloader.ins.Card < numberCard)
             {
                 btnPlay.interactable = false;
+            }
+            else
+            {
+                btnPlay.interactable = true;
             }
 
             // The extra-entry video is offered only until WatchVideo sets watchVideoTour to 1.

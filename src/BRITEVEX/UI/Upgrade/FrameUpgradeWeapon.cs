@@ -332,13 +332,12 @@ namespace BRITEVEX.UI.Upgrade
             else
             {
                 percentText.text = "failure";
-                for (int i = 0; i < cellWeapon.Length; i++)
-                {
-                    // On failure the inputs are cleared so that Clear and Close return nothing to
-                    // the owned list.
-                    cellWeapon[i] = null;
-                }
                 rewardCellWeapon = null;
+            }
+            for (int i = 0; i < cellWeapon.Length; i++)
+            {
+                // The inputs are cleared so that Clear and Close return nothing to the owned list.
+                cellWeapon[i] = null;
             }
             btnGem.interactable = false;
             btnGold.interactable = false;
@@ -465,18 +464,9 @@ namespace BRITEVEX.UI.Upgrade
             }
             else
             {
-                // A reward exists only after a successful roll, and cellWeapon[0] is still set
-                // then, so its level gives the reward's level.
-                if (rewardCellWeapon == null || cellWeapon[0] == null) return;
-                int level = 0;
-                level = cellWeapon[0].level;
-                level++;
-                // Adds the reward under the same "index Lv level" name used to load it.
-                Perloader.ins.listWeaponHero1.Add(cellWeapon[0].index + "Lv" + level);
-                for (int i = 0; i < cellWeapon.Length; i++)
-                {
-                    cellWeapon[i] = null;
-                }
+                // A reward exists only after a successful roll: the weapon the roll loaded.
+                if (rewardCellWeapon == null) return;
+                Perloader.ins.listWeaponHero1.Add(rewardCellWeapon.name);
                 rewardCellWeapon = null;
             }
             cellUpgrade[index].enabled = false;
