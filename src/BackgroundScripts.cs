@@ -9,6 +9,7 @@ public class BackgroundScripts : MonoBehaviour
     void Start()
     {
         temCamera = Camera.main.transform.position.x;
+        tempPos = transform.position;
     }
     /// <summary>
     /// Parallax: the background moves one fifth as far as the camera from its start point. A camera
@@ -17,7 +18,7 @@ public class BackgroundScripts : MonoBehaviour
     void LateUpdate()
     {
         float tempCam = Camera.main.transform.position.x - temCamera;
-        float tempBackGround = temCamera + (tempCam / 5);
+        float tempBackGround = tempPos.x + (tempCam / 5);
         transform.position = Vector3.Lerp(transform.position, new Vector3(tempBackGround, transform.position.y, 0), 1);
     }
 }

@@ -47,14 +47,19 @@ namespace Firebase.Database
         readonly string path;
         internal DatabaseReference(string path) { this.path = path; }
 
-        /// <summary>Runs the handler on the stored value and stores what it returns.</summary>
+        /// <summary>
+        /// Runs the handler on the stored value and stores what it returns; a handler that throws
+        /// fails the task and stores nothing.
+        /// </summary>
         public Task<DataSnapshot> RunTransaction(Func<MutableData, TransactionResult> transaction)
         {
             var store = FirebaseDatabase.DefaultInstance.values;
             lock (store)
             {
                 store.TryGetValue(path, out var value);
-                var result = transaction(new MutableData { Value = value });
+                TransactionResult result;
+                try { result = transaction(new MutableData { Value = value }); }
+                catch (Exception e) { return Task.FromException<DataSnapshot>(e); }
                 if (result.data != null) store[path] = result.data.Value;
                 return Task.FromResult(new DataSnapshot { Value = store.TryGetValue(path, out var now) ? now : null });
             }

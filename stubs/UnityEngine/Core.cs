@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -33,6 +33,7 @@ namespace UnityEngine
         /// <summary>The object goes at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj)
         {
+            PlayerLoop.MainThreadOnly("Destroy");
             if (obj is GameObject go) PlayerLoop.pendingDestroy.Add(go);
             else if (obj is Component c) PlayerLoop.pendingComponents.Add(c);
         }
@@ -104,6 +105,7 @@ namespace UnityEngine
         }
         public void SetActive(bool value)
         {
+            PlayerLoop.MainThreadOnly("SetActive");
             if (value == active) return;
             bool was = activeInHierarchy;
             active = value;
@@ -200,7 +202,9 @@ namespace UnityEngine
 
     /// <summary>
     /// The host's side of the engine: steps frames (fixed step 0.02 s) and runs the callbacks in
-    /// Unity's order; tasks continued from game code run here, on the main thread, as in Unity.
+    /// Unity's order. As in Unity, the main thread has a synchronization context whose posts run
+    /// in the next frame, a task continued without it runs on the thread pool, and the engine's
+    /// objects answer only on the main thread.
     /// </summary>
     public static class PlayerLoop
     {
@@ -212,16 +216,22 @@ namespace UnityEngine
         internal static readonly List<Component> pendingComponents = new List<Component>();
         internal static readonly List<Coroutine> loose = new List<Coroutine>();
         internal static bool building;
-        static readonly MainScheduler scheduler = new MainScheduler();
+        static readonly MainContext context = new MainContext();
+        static Thread mainThread;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Runs host code (a click, an inspector change) as the engine runs a callback.</summary>
         public static void Run(Action action)
         {
-            if (TaskScheduler.Current == scheduler) { action(); return; }
-            var task = new Task(action);
-            task.RunSynchronously(scheduler);
-            if (task.IsFaulted) ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+            if (SynchronizationContext.Current == context) { action(); return; }
+            var previous = SynchronizationContext.Current;
+            mainThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(context);
+            try { action(); } finally { SynchronizationContext.SetSynchronizationContext(previous); }
+        }
+        internal static void MainThreadOnly(string what)
+        {
+            if (mainThread != null && Thread.CurrentThread != mainThread) throw new InvalidOperationException(what + " can only be called from the main thread.");
         }
         /// <summary>
         /// Steps frames; input is delivered in the first one after the Start calls, where Unity's
@@ -265,7 +275,7 @@ namespace UnityEngine
             Time.deltaTime = frameTime;
             input?.Invoke();
             foreach (var b in Live()) Call(b, "Update");
-            scheduler.Drain();
+            context.Drain();
             foreach (var c in loose.ToArray()) if (c.done) loose.Remove(c); else if (c.Ready) c.Advance();
             foreach (var b in Live())
                 if (b is MonoBehaviour m)
@@ -357,19 +367,17 @@ namespace UnityEngine
             }
         }
 
-        sealed class MainScheduler : TaskScheduler
+        sealed class MainContext : SynchronizationContext
         {
-            readonly Queue<Task> queue = new Queue<Task>();
-            protected override void QueueTask(Task task) { lock (queue) queue.Enqueue(task); }
-            protected override bool TryExecuteTaskInline(Task task, bool queued) => TryExecuteTask(task);
-            protected override IEnumerable<Task> GetScheduledTasks() { lock (queue) return queue.ToArray(); }
+            readonly Queue<(SendOrPostCallback, object)> queue = new Queue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) { lock (queue) queue.Enqueue((d, state)); }
             internal void Drain()
             {
                 while (true)
                 {
-                    Task task;
-                    lock (queue) { if (queue.Count == 0) return; task = queue.Dequeue(); }
-                    TryExecuteTask(task);
+                    (SendOrPostCallback d, object state) post;
+                    lock (queue) { if (queue.Count == 0) return; post = queue.Dequeue(); }
+                    post.d(post.state);
                 }
             }
         }
@@ -380,6 +388,7 @@ namespace UnityEngine
     {
         internal static Object Clone(Object original, Transform parent)
         {
+            PlayerLoop.MainThreadOnly("Instantiate");
             if (original is ScriptableObject so) return so.ShallowCopy();
             var source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();

@@ -181,6 +181,8 @@ namespace Game.Tests
             Assert.Equal(0f, banner.alpha);
             Run("wait 1");
             Assert.Equal(0f, banner.alpha);
+            Run("send WhenBoss Open", "wait 0.5");
+            Assert.InRange(banner.alpha, 0.2f, 0.6f);
             Run("down BtnSkill1", "wait 5");
             Assert.InRange(Get<Image>("SlotSkill1/Fill").fillAmount, 0.48f, 0.52f);
             Run("wait 5.1");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using BRITEVEX.Battle;
@@ -58,6 +59,7 @@ namespace Game.Tests
             Menu(p => { p.Card = 0; p.numberTurnTour = 0; });
             Run("click MenuBar/BtnTour", "click BtnWatchVideo");
             Assert.Equal(1, P.watchVideoTour);
+            Assert.False(Active("BtnWatchVideo"));
             Assert.True(Active("PlayTourDialog"));
             Run("click PlayTourDialog/BtnPlay", "frames 2");
             Assert.Equal("Battle", SceneManager.GetActiveScene().name);
@@ -95,6 +97,14 @@ namespace Game.Tests
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Run("send FireBaseManager AddTourToLeaders Top 900000", "click TouramentScreen/Back", "click MenuBar/BtnTour");
             Assert.False(Active("NeedInternet"));
+            Assert.NotNull(Find("LeaderBoard/Scroller/Cell0"));
+            Menu();
+            var store = Firebase.Database.FirebaseDatabase.DefaultInstance.values;
+            store["Tour"] = new List<object> { new Dictionary<string, object> { { "name", "NoScore" } } };
+            Run("click MenuBar/BtnTour");
+            Assert.False(Active("LeaderBoard/Loading"));
+            store.Remove("Tour");
+            Run("send FireBaseManager AddTourToLeaders Top 900000", "click TouramentScreen/Back", "click MenuBar/BtnTour");
             Assert.NotNull(Find("LeaderBoard/Scroller/Cell0"));
         }
 

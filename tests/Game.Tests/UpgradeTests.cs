@@ -170,6 +170,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MergeIsPricedAndPaidOnlyForAFullMatchingSet()
+        {
+            Upgrade(p => { p.Gem = 200; p.listWeaponHero1 = new[] { "WP2Lv5", "WP2Lv5", "WP2Lv5", "WP2Lv1" }.ToList(); });
+            Run("toggle TabUpgradeWeapon", "frames 1");
+            for (int i = 0; i < 4; i++) Run("click FrameUpgradeWeapon/Scroller/Cell0/Slot1/Btn", "frames 1");
+            Assert.Equal("30%", Text("FrameUpgradeWeapon/Percent"));
+            Assert.Equal("25", Text("BtnGemAlone/Price"));
+            Assert.True(Enabled("BtnGemAlone"));
+            Run("click BtnClear0");
+            Assert.False(Enabled("BtnGemAlone"));
+            Run("click FrameUpgradeWeapon/Scroller/Cell0/Slot1/Btn");
+            Assert.False(Enabled("BtnGemAlone"));
+            Run("click BtnClear0", "click FrameUpgradeWeapon/Scroller/Cell0/Slot1/Btn");
+            Assert.True(Enabled("BtnGemAlone"));
+            Run("click BtnClose");
+            Assert.False(Enabled("BtnGemAlone"));
+            Assert.Equal(200, P.Gem);
+        }
+
+        [Fact]
         public void AFailedMergeLosesTheThreeAndClearOrCloseReturnSlots()
         {
             Merge("WP2Lv9", "WP2Lv9", "WP2Lv9", "WP0");

@@ -989,7 +989,7 @@ namespace BRITEVEX.Battle
                 anim.SetBool("Flash", isFlash);
 
                 // Slows the dash each physics step by 14 times run speed times deltaTime.
-                rigid.velocity -= new Vector2(isFacingRight ? runSpeed * 14f * Time.deltaTime : -(runSpeed * 14f) * Time.deltaTime, rigid.velocity.y);
+                rigid.velocity -= new Vector2(isFacingRight ? runSpeed * 14f * Time.deltaTime : -(runSpeed * 14f) * Time.deltaTime, 0);
 
                 {
 

@@ -9,6 +9,7 @@ namespace BRITEVEX.UI
         private float loadTime;
         private float minimumLogotime = 5;
         private bool isLoad = true;
+        private float openTime;
         void Start()
         {
             fadeGr = GetComponent<CanvasGroup>();
@@ -21,10 +22,12 @@ namespace BRITEVEX.UI
             {
                 return;
             }
-            fadeGr.alpha = 1 - Time.time;
-            if (Time.time > minimumLogotime && loadTime != 0)
+            // The fade runs on the time since Open.
+            float time = Time.time - openTime;
+            fadeGr.alpha = 1 - time;
+            if (time > minimumLogotime && loadTime != 0)
             {
-                fadeGr.alpha = Time.time - minimumLogotime;
+                fadeGr.alpha = time - minimumLogotime;
                 if (fadeGr.alpha >= 1)
                 {
                     fadeGr.alpha = 0;                    
@@ -33,12 +36,12 @@ namespace BRITEVEX.UI
             }
         }
         /// <summary>
-        /// The fade is held until at least minimumLogotime seconds of Time.time have passed since
-        /// the game started.
+        /// The fade is held until at least minimumLogotime seconds have passed since Open.
         /// </summary>
         public void Open()
         {
             isLoad = false;
+            openTime = Time.time;
             fadeGr.alpha = 1;
             if (Time.time < minimumLogotime)
             {

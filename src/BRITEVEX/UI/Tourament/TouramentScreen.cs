@@ -88,6 +88,7 @@ namespace BRITEVEX.UI.Tourament
             // The flag is set before the ad shows, so the offer counts as used even if no ad is
             // ready, or the ad is skipped or fails.
             Perloader.ins.watchVideoTour = 1;
+            watchVideoBtn.gameObject.SetActive(false);
             ShowAdWatch();
         }
 

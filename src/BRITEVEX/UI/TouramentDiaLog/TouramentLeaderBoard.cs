@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using UnityEngine;
 using EnhancedUI.EnhancedScroller;
 using Firebase.Database;
@@ -19,8 +20,8 @@ namespace BRITEVEX.UI.TouramentDiaLog
         }
 
         /// <summary>
-        /// Loads only once per instance. With no connection it shows a notice and leaves loaded
-        /// false, so the next Show tries again.
+        /// Loads only once per instance, unless the load fails. With no connection it shows a
+        /// notice and leaves loaded false, so the next Show tries again.
         /// </summary>
         public void Show()
         {
@@ -64,7 +65,8 @@ namespace BRITEVEX.UI.TouramentDiaLog
         }
         /// <summary>
         /// A transaction on "Tour" is used to read the whole list: the callback copies the entries
-        /// and returns the data unchanged.
+        /// and returns the data unchanged. The list is shown on the main thread, where Unity's
+        /// objects answer.
         /// </summary>
         public void GetListExp()
         {
@@ -103,6 +105,9 @@ namespace BRITEVEX.UI.TouramentDiaLog
              if (task.Exception != null)
              {
                  Debug.Log(task.Exception.ToString() + '/' + task.Exception.Message);
+                 // The next Show tries again.
+                 loaded = false;
+                 panelLoading.SetActive(false);
              }
              else if (task.IsCompleted)
              {
@@ -110,7 +115,7 @@ namespace BRITEVEX.UI.TouramentDiaLog
                  _data.Sort();
                  OpenScroller();
              }
-         });
+         }, TaskScheduler.FromCurrentSynchronizationContext());
 
         }
     }

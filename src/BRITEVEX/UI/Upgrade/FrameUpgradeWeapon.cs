@@ -144,7 +144,7 @@ namespace BRITEVEX.UI.Upgrade
             string name = data.nameWeapon;
             bool over3 = true;
             // Only the first free slot is filled, because of the break. If all three are full,
-            // nothing is placed, but the match and price checks below still run.
+            // nothing is placed, and the match and price checks below run on the slotted weapons.
             for (int i = 0; i < cellPos.Length; i++)
             {
                 if(cellPos[i] == 0)
@@ -217,22 +217,23 @@ namespace BRITEVEX.UI.Upgrade
                     percentText.text = string.Empty;
                     btnGold.interactable = false;
                     btnGem.interactable = false;
+                    btnGemAlone.interactable = false;
                 }
                 else
                 {
-                    percent = CheckPercent(data.level);
+                    percent = CheckPercent(cellWeapon[0].level);
                     percentText.text = percent + "%";
                     // Levels 1 to 4 can be paid with gold or gems. From level 5 only the gem-only
                     // button is shown, because CheckGold has no price above 4.
-                    if (data.level < 5)
+                    if (cellWeapon[0].level < 5)
                     {
                         btnGold.gameObject.SetActive(true);
                         btnGem.gameObject.SetActive(true);
                         btnGemAlone.gameObject.SetActive(false);
                         // Example: at level 3 the merge costs 20000 gold or 15 gems, with a 70%
                         // chance.
-                        int goldNeed = CheckGold(data.level);
-                        int gemUse = CheckGem(data.level);
+                        int goldNeed = CheckGold(cellWeapon[0].level);
+                        int gemUse = CheckGem(cellWeapon[0].level);
                         goldText.text = goldNeed.ToString();
                         gemText.text = gemUse.ToString();
                         gold = goldNeed;
@@ -259,7 +260,7 @@ namespace BRITEVEX.UI.Upgrade
                         btnGold.gameObject.SetActive(false);
                         btnGem.gameObject.SetActive(false);
                         btnGemAlone.gameObject.SetActive(true);
-                        int gemUse = CheckGem(data.level);
+                        int gemUse = CheckGem(cellWeapon[0].level);
                         gemAloneText.text = gemUse.ToString();
                         gem = gemUse;
                         if (Perloader.ins.Gem >= gemUse)
@@ -461,6 +462,10 @@ namespace BRITEVEX.UI.Upgrade
                 cellWeapon[index] = null;
                 cellPos[index] = 0;
                 textLvCellUpgrade[index].text = string.Empty;
+                // With a slot empty there is nothing to merge until it is filled again.
+                btnGold.interactable = false;
+                btnGem.interactable = false;
+                btnGemAlone.interactable = false;
             }
             else
             {
@@ -496,6 +501,9 @@ namespace BRITEVEX.UI.Upgrade
                 Perloader.ins.listWeaponHero1.Add(rewardCellWeapon.name);
                 rewardCellWeapon = null;
             }
+            btnGold.interactable = false;
+            btnGem.interactable = false;
+            btnGemAlone.interactable = false;
             
             ReLoad();
 
