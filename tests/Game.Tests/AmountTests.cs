@@ -4,8 +4,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The five places where the first commit gave a wrong result on plain input.</summary>
-    public class SlipTests : Play
+    /// <summary>Amounts that must come out exact: a defended hit, a swing's damage to each enemy, the
+    /// copies a merge leaves and a chest's level.</summary>
+    public class AmountTests : Play
     {
         [Fact]
         public void ADefenceSkillOfTwentyTurnsAHitOfHundredIntoEighty()
