@@ -2230,7 +2230,7 @@ namespace BRITEVEX.Battle
             {
                 // Heals health plus valueSkill[14] percent of max. With max 1000, health 10 and
                 // valueSkill[14] 5 that is 150, capped at max.
-                currenthitPoint += (maxhitPoint * (((float)health + (float)valueSkill[14]) / 100f));
+                currenthitPoint += (maxhitPoint * ((health + valueSkill[14]) / 100f));
 
                 if (currenthitPoint >= maxhitPoint)
                     currenthitPoint = maxhitPoint;

@@ -1,4 +1,3 @@
-using BRITEVEX.UI.InGame;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -23,7 +23,7 @@ namespace BRITEVEX.UI.Map
             // && binds before ||, so a pick is refused when diff exceeds maxDiff while
             // indexWorldNow is not past indexWorld, or whenever indexWorld is beyond
             // indexWorldNow.
-            if ((int)(diff) > (int)LevelManager.ins.maxDiff && LevelManager.ins.indexWorldNow <= LevelManager.ins.indexWorld||LevelManager.ins.indexWorld>LevelManager.ins.indexWorldNow)
+            if (diff > LevelManager.ins.maxDiff && LevelManager.ins.indexWorldNow <= LevelManager.ins.indexWorld||LevelManager.ins.indexWorld>LevelManager.ins.indexWorldNow)
             {
 
                 GameManager.ins.notificationDialog.SetText("You must complete the" + "  " + CheckDiff() + " " + "mode first");

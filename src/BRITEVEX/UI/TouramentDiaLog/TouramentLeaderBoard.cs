@@ -88,16 +88,16 @@ namespace BRITEVEX.UI.TouramentDiaLog
                {
                    // Entries that are not key/value maps are skipped; a map without "name" or
                    // "score", or with a score that does not parse as an int, throws.
-                   if (!(child is Dictionary<string, object>))
+                   if (!(child is Dictionary<string, object> entry))
                    {
                        continue;
                    }
-                   string name = (string)((Dictionary<string, object>)child)["name"];
-                   int score = int.Parse(((Dictionary<string, object>)child)["score"].ToString());
+                   string name = (string)entry["name"];
+                   int score = int.Parse(entry["score"].ToString());
                    Debug.Log(score);
                    TouramentLeaderBoardContainer container = new TouramentLeaderBoardContainer(name, score);
                    _data.Add(container);
-                   Debug.Log(name.ToString());
+                   Debug.Log(name);
                }
                return TransactionResult.Success(mutableData);
            }).ContinueWith(task =>

@@ -78,7 +78,7 @@ namespace BRITEVEX.UI.TouramentDiaLog
             rankImg.sprite = spritesRank[dataS];
             panelImg.sprite = spritesPanel[dataS];
             scoreText.text = data.score.ToString();
-            nameText.text = data.name.ToString();
+            nameText.text = data.name;
         }
     }
 }

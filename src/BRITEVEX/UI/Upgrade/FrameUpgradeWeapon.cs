@@ -322,13 +322,9 @@ namespace BRITEVEX.UI.Upgrade
                 cellUpgrade[3].sprite = cellUpgrade[0].sprite;
                 cellUpgrade[3].enabled = true;
                 percentText.text = "Congratulations";
-                int level = 0;
-                level = cellWeapon[0].level;
-                level++;
                 // The upgraded asset is found by name: the input's index, then "Lv", then the next
                 // level, e.g. index plus "Lv4" for level 3 inputs.
-                Weapon weaponUpgrade = LoadWeapon(cellWeapon[0].index + "Lv" + level);
-                rewardCellWeapon = weaponUpgrade;
+                rewardCellWeapon = LoadWeapon(cellWeapon[0].index + "Lv" + (cellWeapon[0].level + 1));
             }
             else
             {

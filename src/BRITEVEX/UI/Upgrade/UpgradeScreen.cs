@@ -1,6 +1,5 @@
 using BRITEVEX.Contans;
 using BRITEVEX.DB;
-using BRITEVEX.UI.Upgrade;
 using BRITEVEX.UISystem;
 using TMPro;
 using UnityEngine;
@@ -55,7 +54,7 @@ namespace BRITEVEX.UI.Upgrade
         [SerializeField] FrameUpgradeWeapon FrameUpgrade;
         [SerializeField] FrameWeapon FrameWeapon;
         [SerializeField] ParticleSystem partiUpgradeCharacter;
-        [SerializeField] BRITEVEX.Contans.CheckWeaponIdle hero1Idle;
+        [SerializeField] CheckWeaponIdle hero1Idle;
         [SerializeField] GameObject panelHero;
         private void Start()
         {
@@ -544,7 +543,7 @@ namespace BRITEVEX.UI.Upgrade
                     }
                 }
                 weapon1Upgrade.SetInit(Perloader.ins.levelWeapon1, hero1DB[Perloader.ins.levelWeapon1 - 1].damage, (Perloader.ins.levelWeapon1 == hero1DB.Length ? hero1DB[hero1DB.Length - 1].damage : hero1DB[Perloader.ins.levelWeapon1].damage) - hero1DB[Perloader.ins.levelWeapon1 - 1].damage);
-                sliderAttack.value = (hero1DB[Perloader.ins.levelWeapon1 - 1].damage + hero1DB[Perloader.ins.levelWeapon2 - 1].damage2) / (hero1DB[hero1DB.Length - 1].damage + hero1DB[hero1DB.Length - 1].damage2); ;
+                sliderAttack.value = (hero1DB[Perloader.ins.levelWeapon1 - 1].damage + hero1DB[Perloader.ins.levelWeapon2 - 1].damage2) / (hero1DB[hero1DB.Length - 1].damage + hero1DB[hero1DB.Length - 1].damage2);
                 attackTxt.text = Mathf.Ceil(hero1DB[Perloader.ins.levelWeapon1 - 1].damage + hero1DB[Perloader.ins.levelWeapon2 - 1].damage2).ToString();
 
             }
@@ -580,7 +579,7 @@ namespace BRITEVEX.UI.Upgrade
                     }
                 }
                 weapon1Upgrade.SetInit(Perloader.ins.levelWeapon1Hero2, hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage, (Perloader.ins.levelWeapon1Hero2 == hero2DB.Length ? hero2DB[hero2DB.Length - 1].damage : hero2DB[Perloader.ins.levelWeapon1Hero2].damage) - hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage);
-                sliderAttack.value = (hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage + hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2) / (hero2DB[hero2DB.Length - 1].damage + hero2DB[hero2DB.Length - 1].damage2); ;
+                sliderAttack.value = (hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage + hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2) / (hero2DB[hero2DB.Length - 1].damage + hero2DB[hero2DB.Length - 1].damage2);
                 attackTxt.text = Mathf.Ceil(hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage + hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2).ToString();
             }
             partiUpgradeCharacter.Play();
@@ -626,7 +625,7 @@ namespace BRITEVEX.UI.Upgrade
                 // The row shows damage2 only, while the slider and text below show the combined
                 // attack of both weapons.
                 weapon2Upgrade.SetInit(Perloader.ins.levelWeapon2, hero1DB[Perloader.ins.levelWeapon2 - 1].damage2, (Perloader.ins.levelWeapon2 == hero1DB.Length ? hero1DB[hero1DB.Length - 1].damage2 : hero1DB[Perloader.ins.levelWeapon2].damage2) - hero1DB[Perloader.ins.levelWeapon2 - 1].damage2);
-                sliderAttack.value = (hero1DB[Perloader.ins.levelWeapon1 - 1].damage + hero1DB[Perloader.ins.levelWeapon2 - 1].damage2) / (hero1DB[hero1DB.Length - 1].damage + hero1DB[hero1DB.Length - 1].damage2); ;
+                sliderAttack.value = (hero1DB[Perloader.ins.levelWeapon1 - 1].damage + hero1DB[Perloader.ins.levelWeapon2 - 1].damage2) / (hero1DB[hero1DB.Length - 1].damage + hero1DB[hero1DB.Length - 1].damage2);
                 attackTxt.text = Mathf.Ceil(hero1DB[Perloader.ins.levelWeapon1 - 1].damage + hero1DB[Perloader.ins.levelWeapon2 - 1].damage2).ToString();
 
             }
@@ -662,7 +661,7 @@ namespace BRITEVEX.UI.Upgrade
                     }
                 }
                 weapon2Upgrade.SetInit(Perloader.ins.levelWeapon2Hero2, hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2, (Perloader.ins.levelWeapon2Hero2 == hero2DB.Length ? hero2DB[hero2DB.Length - 1].damage2 : hero2DB[Perloader.ins.levelWeapon2Hero2].damage2) - hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2);
-                sliderAttack.value = (hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage + hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2) / (hero2DB[hero2DB.Length - 1].damage + hero2DB[hero2DB.Length - 1].damage2); ;
+                sliderAttack.value = (hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage + hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2) / (hero2DB[hero2DB.Length - 1].damage + hero2DB[hero2DB.Length - 1].damage2);
                 attackTxt.text = Mathf.Ceil(hero2DB[Perloader.ins.levelWeapon1Hero2 - 1].damage + hero2DB[Perloader.ins.levelWeapon2Hero2 - 1].damage2).ToString();
             }
             partiUpgradeCharacter.Play();

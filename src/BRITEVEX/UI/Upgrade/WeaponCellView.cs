@@ -47,9 +47,8 @@ namespace BRITEVEX.UI.Upgrade
             }
             // type is used as a 1-based index into backgrounds, so type 1 picks backgrounds[0]; a
             // type of 0 or above backgrounds.Length throws.
-            int a = data.type;
             lv1Text.text = "+" + data.level;
-            background1.sprite = backgrounds[a - 1];
+            background1.sprite = backgrounds[data.type - 1];
             // Names must match these strings exactly, spelling included; any other name falls back
             // to weapons[6], so the array needs at least seven sprites.
             switch (data.nameWeapon)
@@ -99,9 +98,8 @@ namespace BRITEVEX.UI.Upgrade
             if (data2 != null)
             {
                 background2.gameObject.SetActive(true);
-                int c = data2.type;
                 lv2Text.text = "+" + data2.level;
-                background2.sprite = backgrounds[c - 1];
+                background2.sprite = backgrounds[data2.type - 1];
                 switch (data2.nameWeapon)
                 {
                     case "thunder rapier":
