@@ -17,8 +17,8 @@ public class BombObject : MonoBehaviour
     {
         // A zero radius checks only the groundCheck point itself; the spinning stops once that
         // point touches ground.
-        var c = Physics2D.OverlapCircle(groundCheck.position,0,grLayerMask);
-        if (c != null)
+        var ground = Physics2D.OverlapCircle(groundCheck.position,0,grLayerMask);
+        if (ground != null)
         {
             return;
         }

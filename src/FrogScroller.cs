@@ -12,7 +12,7 @@ public class FrogScroller : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Moves left and wraps every 16 units back to the start position.
-        float f = Mathf.Repeat(Time.time * speed, 16);
-        transform.position = startPos + Vector2.left * f;
+        float offset = Mathf.Repeat(Time.time * speed, 16);
+        transform.position = startPos + Vector2.left * offset;
 	}
 }

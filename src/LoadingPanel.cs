@@ -15,7 +15,7 @@ public static LoadingPanel ins;
 	private bool isTap;
 	[SerializeField] private TextMeshProUGUI tipsText;
 	[SerializeField] private TextAsset assetTips;
-	private string[] names;
+	private string[] tips;
 
 	private int lastTipIndex = 0;
 	void Start () {
@@ -27,7 +27,7 @@ public static LoadingPanel ins;
 			Destroy(gameObject);
 		// Tips are split only on "\r\n".
 		string[] lineOfText = { "\r\n" };
-		names = assetTips.text.Split(lineOfText, System.StringSplitOptions.None);
+		tips = assetTips.text.Split(lineOfText, System.StringSplitOptions.None);
 	}
 	void Update(){
 		if (isTap)
@@ -50,36 +50,36 @@ public static LoadingPanel ins;
 		}
 	}
 	// load scene
-	public void LoadLevel(string sceneIndex)
+	public void LoadLevel(string sceneName)
 	{
-		StartCoroutine(LoadAsync(sceneIndex));
+		StartCoroutine(LoadAsync(sceneName));
 	}
 
 	// coroutine load async scene
-	IEnumerator LoadAsync(string sceneIndex)
+	IEnumerator LoadAsync(string sceneName)
 	{
 		// The int Random.Range excludes the max, so the last two lines are never shown (10 lines
 		// gives 0-7). A repeat is rerolled only once.
-		int random = Random.Range(0, names.Length - 2);
+		int random = Random.Range(0, tips.Length - 2);
 		if (random == lastTipIndex)
 		{
-			random = Random.Range(0, names.Length - 2);
+			random = Random.Range(0, tips.Length - 2);
 		}
 
-		tipsText.text = names[random];
+		tipsText.text = tips[random];
 		lastTipIndex = random;
 
 
 		panel.SetActive(true);
 
-		AsyncOperation operation = SceneManager.LoadSceneAsync(sceneIndex);
+		AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName);
 
 		while (!operation.isDone)
 		{
 			yield return null;
 		}
 		panel.SetActive(false);
-		if (sceneIndex == "Menu")
+		if (sceneName == "Menu")
 		{
 			// Each event is logged once per flag, not on every load.
 			if (!Perloader.ins.isPushEventMenu)
@@ -88,7 +88,7 @@ public static LoadingPanel ins;
 				Perloader.ins.isPushEventMenu = true;
 			}
 		}
-		else if(sceneIndex == "Battle")
+		else if(sceneName == "Battle")
 		{
 			if (!Perloader.ins.isPushEventBattle)
 			{

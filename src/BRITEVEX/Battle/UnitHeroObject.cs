@@ -1521,7 +1521,7 @@ namespace BRITEVEX.Battle
         public virtual void LauchAttack(float damage, float x, float y)
         {
             int count = 0;
-            List<UnitEnemyObject> t = new List<UnitEnemyObject>();
+            List<UnitEnemyObject> hitCloseBy = new List<UnitEnemyObject>();
             List<UnitEnemyObject> listEnemy = SpawnEnemyManager.ins.GetEnemyAlive();
             for (int i = 0; i < listEnemy.Count; i++)
             {
@@ -1536,7 +1536,7 @@ namespace BRITEVEX.Battle
                     // is that enemy is passed to TakeDamage.
                     enemyTakeDown.Clear();
                     enemyTakeDown.Add(listEnemy[i]);
-                    t.Add(listEnemy[i]);
+                    hitCloseBy.Add(listEnemy[i]);
                 }
             }
 
@@ -1547,7 +1547,7 @@ namespace BRITEVEX.Battle
                 {
                     UnitEnemyObject unit = col.GetComponent<UnitEnemyObject>();
                     // An enemy already hit at close range is not hit again by the same swing.
-                    if (t.Contains(unit))
+                    if (hitCloseBy.Contains(unit))
                         continue;
                     bool isCrit = IsCrit();
                     float damageEnemy = isCrit ? damage + (damage * 0.4f) : damage;

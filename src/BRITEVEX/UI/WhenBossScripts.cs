@@ -7,8 +7,8 @@ namespace BRITEVEX.UI
     {
         private CanvasGroup fadeGr;
         private float loadTime;
-        private float minimumLogotime = 5;
-        private bool isLoad = true;
+        private float minimumShowTime = 5;
+        private bool isIdle = true;
         private float openTime;
         void Start()
         {
@@ -18,34 +18,34 @@ namespace BRITEVEX.UI
         // Update is called once per frame
         void Update()
         {
-            if(isLoad)
+            if(isIdle)
             {
                 return;
             }
             // The fade runs on the time since Open.
             float time = Time.time - openTime;
             fadeGr.alpha = 1 - time;
-            if (time > minimumLogotime && loadTime != 0)
+            if (time > minimumShowTime && loadTime != 0)
             {
-                fadeGr.alpha = time - minimumLogotime;
+                fadeGr.alpha = time - minimumShowTime;
                 if (fadeGr.alpha >= 1)
                 {
                     fadeGr.alpha = 0;                    
-                    isLoad = true;
+                    isIdle = true;
                 }
             }
         }
         /// <summary>
-        /// The fade is held until at least minimumLogotime seconds have passed since Open.
+        /// The fade is held until at least minimumShowTime seconds have passed since Open.
         /// </summary>
         public void Open()
         {
-            isLoad = false;
+            isIdle = false;
             openTime = Time.time;
             fadeGr.alpha = 1;
-            if (Time.time < minimumLogotime)
+            if (Time.time < minimumShowTime)
             {
-                loadTime = minimumLogotime;
+                loadTime = minimumShowTime;
             }
             else
             {

@@ -24,59 +24,59 @@ namespace BRITEVEX.UI.TouramentDiaLog
         {
             // Rows outside 0..30 keep index 0 for all three sprites, so they look like the first
             // row.
-            var dataR = 0;
-            var dataS = 0;
+            var rewardIndex = 0;
+            var rankIndex = 0;
             if (dataIndex == 0)
             {
-                dataS = 0;
+                rankIndex = 0;
             }
             else if (dataIndex == 1)
             {
-                dataR = 0;
-                dataS = 1;
+                rewardIndex = 0;
+                rankIndex = 1;
             }
             else if (dataIndex == 2)
             {
-                dataR = 1;
-                dataS = 2;
+                rewardIndex = 1;
+                rankIndex = 2;
             }
             else if (dataIndex == 3)
             {
-                dataR = 2;
-                dataS = 3;
+                rewardIndex = 2;
+                rankIndex = 3;
             }
             else if (dataIndex == 4)
             {
-                dataR = 3;
-                dataS = 3;
+                rewardIndex = 3;
+                rankIndex = 3;
             }
             else if (dataIndex == 5)
             {
-                dataR = 4;
-                dataS = 3;
+                rewardIndex = 4;
+                rankIndex = 3;
             }
             else if (dataIndex > 5 && dataIndex < 11)
             {
-                dataR = 5;
-                dataS = 3;
+                rewardIndex = 5;
+                rankIndex = 3;
             }
             else if (dataIndex > 10 && dataIndex < 21)
             {
-                dataR = 6;
-                dataS = 3;
+                rewardIndex = 6;
+                rankIndex = 3;
             }
             else if (dataIndex > 20 && dataIndex < 31)
             {
-                dataR = 7;
-                dataS = 3;
+                rewardIndex = 7;
+                rankIndex = 3;
             }
 
 
             // spritesRewards needs at least eight entries, and spritesRank and spritesPanel at
             // least four. Rank and panel always use the same index.
-            rewardsImg.sprite = spritesRewards[dataR];
-            rankImg.sprite = spritesRank[dataS];
-            panelImg.sprite = spritesPanel[dataS];
+            rewardsImg.sprite = spritesRewards[rewardIndex];
+            rankImg.sprite = spritesRank[rankIndex];
+            panelImg.sprite = spritesPanel[rankIndex];
             scoreText.text = data.score.ToString();
             nameText.text = data.name;
         }

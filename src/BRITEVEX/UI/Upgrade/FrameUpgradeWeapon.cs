@@ -142,7 +142,7 @@ namespace BRITEVEX.UI.Upgrade
             }
             myScroller.JumpToDataIndex(0);
             string name = data.nameWeapon;
-            bool over3 = true;
+            bool isFull = true;
             // Only the first free slot is filled, because of the break. If all three are full,
             // nothing is placed, and the match and price checks below run on the slotted weapons.
             for (int i = 0; i < cellPos.Length; i++)
@@ -189,11 +189,11 @@ namespace BRITEVEX.UI.Upgrade
             {
                 if (cellPos[i] == 0)
                 {
-                    over3 = false;
+                    isFull = false;
                 }
             }
             bool sameWeapon = true;
-            if (over3)
+            if (isFull)
             {
                 // Compares neighbouring pairs (0-1, 1-2): if each pair matches, all three share
                 // type and level.

@@ -69,19 +69,19 @@ namespace BRITEVEX.UI.Upgrade
                     _data2.Add(LoadWeapon(Perloader.ins.listWeaponHero1[i]));
                 }
                 Debug.Log(_data1.Count + "data1///" + _data2.Count + "//data2");
-                bool check = false;
+                bool isOwned = false;
                 string name = Perloader.ins.hero1WeaponChoose;
                 for (int i = 0; i < Perloader.ins.listWeaponHero1.Count; i++)
                 {
                     if(Perloader.ins.listWeaponHero1[i] == name)
                     {
-                        check = true;
+                        isOwned = true;
                         break;
                     }
                 }
                 // If the saved choice is no longer owned (for example, it was used in a merge),
                 // falls back to "WP0".
-                if (!check)
+                if (!isOwned)
                 {
                     Perloader.ins.hero1WeaponChoose = "WP0";
                 }
